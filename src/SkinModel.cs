@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Holds the renderer list only; Start and Update are empty.
+/// </summary>
+public class SkinModel : MonoBehaviour
+{
+    public List<Renderer> Renderers = new List<Renderer>();
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}
