@@ -24,7 +24,7 @@ public class ProgressCanvas : MonoBehaviour
     /// amount is a percentage; a passed level fills to full first, then drops to amount, 0.15 s
     /// each.
     /// </summary>
-    public void SetFill(int amount, bool passedLevel)
+    public void SetFill(int amount, bool passedLevel = false)
     {
         if (passedLevel)
         {

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Holds the renderer list only; Start and Update are empty.
 /// </summary>
-public class SkinModel : MonoBehaviour
+public class Skin : MonoBehaviour
 {
     public List<Renderer> Renderers = new List<Renderer>();
 

@@ -1,0 +1,24 @@
+// Stand-in for the Unity engine: MaterialPropertyBlock.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class MaterialPropertyBlock
+    {
+        internal readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+
+        public bool isEmpty => colors.Count == 0;
+
+        public void SetColor(string name, Color value) { colors[name] = value; }
+
+        public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : default(Color);
+
+        public void Clear() { colors.Clear(); }
+
+        internal void CopyTo(MaterialPropertyBlock dest)
+        {
+            dest.colors.Clear();
+            foreach (var pair in colors) dest.colors[pair.Key] = pair.Value;
+        }
+    }
+}
