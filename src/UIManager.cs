@@ -65,6 +65,9 @@ public class UIManager : MonoBehaviour
 
     public void ShowGame()
     {
+        // The last game's end zone goes with its screen, as Player.Respawn drops it when a game goes on.
+        if (references.EndZone)
+            Destroy(references.EndZone);
         references.SettingsBar.HideSettings();
         ShowOnly(references.Game);
         references.VictoryFX.SetActive(false);

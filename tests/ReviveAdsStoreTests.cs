@@ -47,10 +47,15 @@ public class ReviveAdsStoreTests
         SceneBuilder.Wait(1f);
         Assert.True(Play.Shows("Game Over"));
 
-        DieOnce();
+        Assert.True(SceneBuilder.Tap("Continue"));
+        Play.StartGame();
+        Play.CrossOwnTrail();
+        SceneBuilder.Wait(1.2f);
+        Assert.True(Play.Shows("[Revive]"));
         SceneBuilder.Wait(5.5f);
         Assert.False(Play.Shows("[Revive]"));
         Assert.True(Play.Shows("Game Over"));
+        Play.NoErrors();
     }
 
     [Fact]
