@@ -172,6 +172,14 @@ public class UIManager : MonoBehaviour
     {
         ShowOnly(references.GameOver);
 
+        if (winner != null)
+        {
+            // The winner's run ends here: its best is kept and it leaves the arena with no second
+            // game over.
+            winner.CheckBestScore();
+            winner.KillPlayer(false, true);
+        }
+
         references.GameOverTitleText.text = winner != null ? "Victory!" : "Game Over";
         references.GameOverScoreText.text = _gameOverScore.ToString("F2") + "%";
         references.GameOverKillsText.text = "Kills: " + _gameOverKills;

@@ -83,6 +83,25 @@ public class EndlessGameTests
     }
 
     [Fact]
+    public void ReachingTheWholeArenaIsAVictory()
+    {
+        Play.Boot(bots: false);
+        Player human = Play.StartGame();
+        // A claim of the whole arena, played on an arena no larger than the human's zone.
+        typeof(Playground).GetField("aera", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(Playground.Instance, human.PlayerZone.GetMeshArea());
+        Play.Claim();
+        SceneBuilder.Wait(2.5f);
+
+        Assert.True(Play.Shows("Victory!"));
+        Assert.True(Play.Shows("100.00%"));
+        Assert.True(human == null, "the winner leaves the arena");
+        Assert.True(SceneBuilder.Tap("Continue"));
+        Assert.True(Play.Shows("Best: 100.00%"));
+        Play.NoErrors();
+    }
+
+    [Fact]
     public void DeadBotsAreReplaced()
     {
         Play.Boot();

@@ -212,7 +212,7 @@ namespace UnityEngine
                 c.gameObject.RemoveComponent(c);
                 DestroyComponent(c);
             }
-            else { obj.destroyed = true; obj.OnObjectDestroyed(); }
+            else { obj.OnObjectDestroying(); obj.destroyed = true; }
         }
 
         private static void DestroyHierarchy(GameObject go)
@@ -220,6 +220,7 @@ namespace UnityEngine
             // As in Unity, every OnDestroy of the hierarchy runs while its components still exist.
             MonoBehaviour[] all = go.GetComponentsInChildren<MonoBehaviour>(true);
             foreach (MonoBehaviour b in all) if (b.awoken && !b.destroyed) Call(b, "OnDestroy");
+            foreach (Component c in go.GetComponentsInChildren<Component>(true)) c.OnObjectDestroying();
             MarkDestroyed(go);
         }
 
@@ -228,14 +229,13 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children.ToArray()) MarkDestroyed(child.gameObject);
             foreach (Component c in go.components.ToArray()) DestroyComponent(c, false);
             go.destroyed = true;
-            go.OnObjectDestroyed();
         }
 
-        private static void DestroyComponent(Component c, bool callOnDestroy = true)
+        private static void DestroyComponent(Component c, bool single = true)
         {
-            if (callOnDestroy && c is MonoBehaviour b && b.awoken) Call(b, "OnDestroy");
+            if (single && c is MonoBehaviour b && b.awoken) Call(b, "OnDestroy");
+            if (single) c.OnObjectDestroying();
             c.destroyed = true;
-            c.OnObjectDestroyed();
             if (c is MonoBehaviour mb)
             {
                 _behaviours.Remove(mb);

@@ -41,8 +41,8 @@ namespace UnityEngine
             return copy;
         }
 
-        /// <summary>Called once when the object is really destroyed.</summary>
-        protected internal virtual void OnObjectDestroyed() { }
+        /// <summary>Called once just before the object is destroyed, while its hierarchy is still whole.</summary>
+        protected internal virtual void OnObjectDestroying() { }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }

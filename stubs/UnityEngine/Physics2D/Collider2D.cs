@@ -14,6 +14,9 @@ namespace UnityEngine
 
         public Collider2D() { id = Physics2D.Register(this); }
 
+        /// <summary>As in Unity, the contacts of a destroyed collider end at once, both sides still whole.</summary>
+        protected internal override void OnObjectDestroying() { Physics2D.EndContacts(this); }
+
         public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 
         /// <summary>The Rigidbody2D on this GameObject or its nearest parent.</summary>

@@ -77,6 +77,15 @@ namespace UnityEngine
             return true;
         }
 
+        internal static void EndContacts(Collider2D gone)
+        {
+            var messages = new List<Message>();
+            foreach (Pair p in _contacts)
+                if (ReferenceEquals(p.a.c, gone) || ReferenceEquals(p.b.c, gone)) { AddBoth(messages, p, "OnTriggerExit2D"); _contactKeys.Remove(p.key); }
+            _contacts.RemoveAll(p => !_contactKeys.Contains(p.key));
+            foreach (Message m in messages) Send(m);
+        }
+
         static void CollectEntries()
         {
             _entries.Clear();
