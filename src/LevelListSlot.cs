@@ -99,7 +99,7 @@ public class LevelListSlot : MonoBehaviour
                 references.TextUnlock.gameObject.SetActive(true);
                 references.TextUnlockUnknow.gameObject.SetActive(false);
 
-                references.TextUnlock.text = "Cover " + Level.m_UnlockValue + "% of the precedent map to unlock";
+                references.TextUnlock.text = "Cover " + MapsManager.Instance.GetLevelList()[Index - 1].m_UnlockValue + "% of the precedent map to unlock";
             }
         }
 

@@ -11,10 +11,10 @@ public class MapsTests
         Assert.True(SceneBuilder.Tap("Maps"));
         Assert.True(Play.Shows("[Level1]"));
         Assert.True(Play.Shows("[Level2] (off)"));
-        Assert.True(Play.Shows("Cover 40% of the precedent map to unlock"));
+        Assert.True(Play.Shows("Cover 30% of the precedent map to unlock"));
         Assert.True(Play.Shows("[Level3] (off)"));
         Assert.True(Play.Shows("???"));
-        Assert.False(Play.Shows("Cover 50% of the precedent map to unlock"));
+        Assert.False(Play.Shows("Cover 40% of the precedent map to unlock"));
         Assert.True(SceneBuilder.Tap("Back"));
         Assert.True(Play.Shows("[Play]"));
     }
@@ -58,6 +58,6 @@ public class MapsTests
         SceneBuilder.Tap("Maps");
         Assert.True(Play.Shows("[Level2]"));
         Assert.True(Play.Shows("31.00%"));
-        Assert.True(Play.Shows("Cover 50% of the precedent map to unlock"));
+        Assert.True(Play.Shows("Cover 40% of the precedent map to unlock"));
     }
 }
