@@ -150,8 +150,6 @@ namespace UnityEngine
             Resume(c);
         }
 
-        internal static void StopCoroutines(MonoBehaviour b) { foreach (Coroutine c in _coroutines) if (c.owner == (object)b) c.done = true; }
-
         private static void RunCoroutines(bool endOfFrame)
         {
             foreach (Coroutine c in _coroutines.ToArray())

@@ -104,15 +104,5 @@ namespace UnityEngine
             found.AddRange(go.GetComponents<T>());
             foreach (Transform child in go.transform.children) Collect(child.gameObject, includeInactive, found);
         }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = _transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
     }
 }

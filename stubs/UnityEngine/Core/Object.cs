@@ -14,7 +14,6 @@ namespace UnityEngine
         private static int _nextId;
 
         public virtual string name { get { return _name; } set { _name = value; } }
-        public int GetInstanceID() { return _id; }
 
         public static bool operator ==(Object a, Object b)
         {
@@ -46,7 +45,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static Object Instantiate(Object original) { return Instantiate(original, null); }
 
         public static Object Instantiate(Object original, Transform parent)
         {

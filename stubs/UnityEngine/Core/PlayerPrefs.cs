@@ -47,7 +47,5 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static bool HasKey(string key) { return _values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (_values.Remove(key)) Save(); }
-        public static void DeleteAll() { _values.Clear(); Save(); }
     }
 }

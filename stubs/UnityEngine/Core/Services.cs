@@ -72,7 +72,6 @@ namespace UnityEngine
 
         public float orthographicSize { get { return _orthographicSize; } set { _orthographicSize = value; } }
         public bool orthographic { get { return _orthographic; } set { _orthographic = value; } }
-        public float aspect { get { return _aspect; } set { _aspect = value; } }
 
         /// <summary>The first enabled camera tagged MainCamera, active in the hierarchy.</summary>
         public static Camera main
@@ -111,6 +110,5 @@ namespace UnityEngine
     {
         public Type m_Type0, m_Type1;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
 }

@@ -26,8 +26,6 @@ namespace UnityEngine
 
         public static string ToHtmlStringRGB(Color color) => Byte(color.r) + Byte(color.g) + Byte(color.b);
 
-        public static string ToHtmlStringRGBA(Color color) => ToHtmlStringRGB(color) + Byte(color.a);
-
         static string Byte(float f) => ((int)System.Math.Round(Mathf.Clamp01(f) * 255f)).ToString("X2");
     }
 }

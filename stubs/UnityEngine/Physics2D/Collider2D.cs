@@ -106,7 +106,6 @@ namespace UnityEngine
 
         /// <summary>The chain's points in the object's space (a copy).</summary>
         public Vector2[] points { get { return Copy(m_Points); } set { m_Points = Copy(value); Changed(); } }
-        public int pointCount { get { return m_Points.Length; } }
         public float edgeRadius { get { return m_EdgeRadius; } set { m_EdgeRadius = value; Changed(); } }
 
         internal override Shape2D Build(Transform t, Vector3 s) { return Chains(t, new[] { m_Points }, false, false, m_EdgeRadius); }

@@ -14,9 +14,6 @@ namespace UnityEngine
         /// <summary>World point where the query met the collider (its start when it began inside).</summary>
         public Vector2 point { get { return _point; } }
         public float distance { get { return _distance; } }
-        public Transform transform { get { return _collider != null ? _collider.transform : null; } }
-
-        public static implicit operator bool(RaycastHit2D hit) { return hit._collider != null; }
     }
 
     /// <summary>Contact data of a solid collision; the game only names it in a handler that the stand-in never calls

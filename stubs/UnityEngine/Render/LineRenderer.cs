@@ -26,12 +26,6 @@ namespace UnityEngine
             return m_Positions[index];
         }
 
-        public void SetPosition(int index, Vector3 position)
-        {
-            if (index < 0 || index >= m_Positions.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
-            m_Positions[index] = position;
-        }
-
         // Copies as many points as both hold; returns how many were copied.
         public int GetPositions(Vector3[] positions)
         {

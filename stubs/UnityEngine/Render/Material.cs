@@ -19,8 +19,6 @@ namespace UnityEngine
 
         public int renderQueue { get => _renderQueue; set => _renderQueue = value; }
 
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-
         // An unset colour reads as (0, 0, 0, 0), as on a material without that property.
         public Color GetColor(string name) => _colors.TryGetValue(name, out Color c) ? c : default(Color);
 

@@ -7,11 +7,7 @@ namespace UnityEngine
     {
         internal readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
-        public bool isEmpty => colors.Count == 0;
-
         public void SetColor(string name, Color value) { colors[name] = value; }
-
-        public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : default(Color);
 
         public void Clear() { colors.Clear(); }
 

@@ -32,8 +32,6 @@ namespace UnityEngine
             }
         }
 
-        public int vertexCount => _vertices.Length;
-
         public int[] triangles
         {
             get => (int[])_triangles.Clone();

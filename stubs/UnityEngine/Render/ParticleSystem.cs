@@ -9,8 +9,6 @@ namespace UnityEngine
         [SerializeField] private MinMaxGradient m_ColorOverLifetime = new MinMaxGradient(Color.white);
         [NonSerialized] private bool _playing;
 
-        public bool isPlaying => _playing;
-
         public void Play(bool withChildren = true) => SetPlaying(true, withChildren);
         public void Stop(bool withChildren = true) => SetPlaying(false, withChildren);
 
@@ -50,11 +48,6 @@ namespace UnityEngine
             public MinMaxGradient(Gradient gradient) { m_Gradient = gradient; m_Color = Color.white; }
             public MinMaxGradient(Color color) { m_Gradient = null; m_Color = color; }
 
-            public Gradient gradient { get => m_Gradient; set => m_Gradient = value; }
-            public Color color { get => m_Color; set => m_Color = value; }
-
-            public Color Evaluate(float time) => m_Gradient != null ? m_Gradient.Evaluate(time) : m_Color;
-
             // The system keeps its own copy of a gradient, so later edits to the caller's one do not reach it.
             internal MinMaxGradient Copy()
             {
@@ -65,7 +58,6 @@ namespace UnityEngine
             }
 
             public static implicit operator MinMaxGradient(Gradient gradient) => new MinMaxGradient(gradient);
-            public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
         }
     }
 

@@ -5,12 +5,9 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        [SerializeField] private bool m_Enabled = true;
         [SerializeField] private Material m_Material;
         [NonSerialized] private bool _ownsMaterial;
         [NonSerialized] private MaterialPropertyBlock _block;
-
-        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
 
         public Material sharedMaterial { get => m_Material; set { m_Material = value; _ownsMaterial = false; } }
 

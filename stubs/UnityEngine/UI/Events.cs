@@ -15,8 +15,6 @@ namespace UnityEngine.Events
         List<UnityAction> Listeners => _listeners ?? (_listeners = new List<UnityAction>());
 
         public void AddListener(UnityAction call) { Listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { Listeners.Remove(call); }
-        public void RemoveAllListeners() { Listeners.Clear(); }
 
         // Calls a snapshot, so listeners may add or remove listeners while it runs.
         public void Invoke()
