@@ -58,13 +58,13 @@ public class IA : MonoBehaviour
 
     private void OnPathComplete(Path p)
     {
+        // The request is over either way; the path is replaced only on success.
+        _computingPath = false;
         if (p.error)
         {
         }
         else
         {
-            // The path is replaced only on success.
-            _computingPath = false;
             _waypointsPath = p.vectorPath;
         }
     }

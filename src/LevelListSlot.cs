@@ -10,6 +10,9 @@ public class LevelListSlot : MonoBehaviour
     [SerializeField]
     public EditorReferences references = new EditorReferences();
 
+    // The sprite made from the saved screenshot, with its texture; each update replaces it.
+    private Sprite _screenshotSprite;
+
     /// <summary>
     /// Level and Index must be set before calling.
     /// </summary>
@@ -45,12 +48,18 @@ public class LevelListSlot : MonoBehaviour
                 string path = Application.persistentDataPath + "/" + "MapsScreenshot_" + Level.m_Order + ".png";
 
                 if (!string.IsNullOrEmpty(path) && System.IO.File.Exists(path)) {
+                    if (_screenshotSprite != null)
+                    {
+                        Destroy(_screenshotSprite.texture);
+                        Destroy(_screenshotSprite);
+                    }
                     byte[] bytes = System.IO.File.ReadAllBytes(path);
                     // LoadImage resizes the 1x1 texture to the image.
                     Texture2D texture = new Texture2D(1, 1);
                     texture.LoadImage(bytes);
                     Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                     references.IconBest.sprite = sprite;
+                    _screenshotSprite = sprite;
                     references.IconBest.gameObject.SetActive(true);
                 }
 

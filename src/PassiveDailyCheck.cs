@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -28,13 +29,18 @@ public class PassiveDailyCheck : MonoBehaviour
         if (PlayerPrefs.HasKey(PLAYER_PREFS_LAST_CONNECTION))
         {
             System.DateTime now = System.DateTime.UtcNow;
-            System.DateTime last = GetLastTime().AddDays(1);
+            System.DateTime last = GetLastTime().Date.AddDays(1);
             
-            // Counts only when more than 24 hours have passed since the stored time. Every check
-            // rewrites that time, so an immediate repeat call never counts twice.
-            if(last < now)
+            // Counts when the stored time is on the day before today, and starts again from 0 after
+            // a day without any check. Every check rewrites that time, so an immediate repeat call
+            // never counts twice.
+            if(last == now.Date)
             {
                 AchievementManager.instance.IncrementPersistentData(AchievementKeys.ConsecutiveDays, 1);
+            }
+            else if(last < now.Date)
+            {
+                AchievementManager.instance.IncrementPersistentData(AchievementKeys.ConsecutiveDays, -AchievementManager.instance.GetData(AchievementKeys.ConsecutiveDays));
             }
         }
 
@@ -60,11 +66,11 @@ public class PassiveDailyCheck : MonoBehaviour
 
     private void SetLastTimeAsNow()
     {
-        // Written and parsed back with the current culture's default date format.
-        PlayerPrefs.SetString(PLAYER_PREFS_LAST_CONNECTION, System.DateTime.UtcNow.ToString());
+        // Written and parsed back in the invariant culture, so a change of the device's locale reads the same time.
+        PlayerPrefs.SetString(PLAYER_PREFS_LAST_CONNECTION, System.DateTime.UtcNow.ToString(CultureInfo.InvariantCulture));
     }
     private System.DateTime GetLastTime()
     {
-        return System.DateTime.Parse(PlayerPrefs.GetString(PLAYER_PREFS_LAST_CONNECTION, System.DateTime.UtcNow.ToString()));
+        return System.DateTime.Parse(PlayerPrefs.GetString(PLAYER_PREFS_LAST_CONNECTION, System.DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
     }
 }

@@ -267,7 +267,7 @@ public class Player: MonoBehaviour {
 				//DEBUG
 				AddXp(Random.Range(0, 250));
 
-				if(!GameManager.instance.EnableLevelZone) {
+				if(GameManager.instance.EnableLevelZone) {
 					Invoke("GetBigger", Random.Range(15, 25));
 				}
 			}
@@ -1126,8 +1126,13 @@ public class Player: MonoBehaviour {
 		_killed = false;
 
 		//End game zone
-		if(UIManager.Instance.references.EndZone) {
-			Destroy(UIManager.Instance.references.EndZone);
+		GameObject endZone = UIManager.Instance.references.EndZone;
+		if(endZone) {
+			// Its mesh and material instances go with it, as CopyZone frees an old end zone.
+			Destroy(endZone.GetComponent<MeshFilter>().mesh);
+			Destroy(endZone.GetComponent<EndGameZone>().ShadowMesh.GetComponent<MeshRenderer>().material);
+			Destroy(endZone.GetComponent<MeshRenderer>().material);
+			Destroy(endZone);
 		}
 
         List<Vector2> zonePoints = _zone.GetPoints();
@@ -1314,7 +1319,7 @@ public class Player: MonoBehaviour {
 		if(oldZone != null) {
 			Destroy(oldZone.GetComponent<MeshFilter>().mesh);
 			Destroy(oldZone.GetComponent<EndGameZone>().ShadowMesh.mesh);
-			Destroy(oldZone.GetComponentInChildren<MeshRenderer>().material);
+			Destroy(oldZone.GetComponent<EndGameZone>().ShadowMesh.GetComponent<MeshRenderer>().material);
 			Destroy(oldZone.GetComponent<MeshRenderer>().material);
 			Destroy(oldZone);
 

@@ -879,9 +879,9 @@ public class Zone : MonoBehaviour
 	
 	private bool IsUserOverwhelmByCutter(Player p, List<Vector2> concurrentZone)
 	{
-        // A zero exit position means none is recorded. In that case the rival's current position
-        // is tested; otherwise the point where it left its own zone is tested.
-        if ( p.PlayerZone != null && p.PlayerZone.GetExitPosition() == Vector2.zero)
+        // A zero exit position, or no zone yet, means none is recorded. In that case the rival's
+        // current position is tested; otherwise the point where it left its own zone is tested.
+        if ( p.PlayerZone == null || p.PlayerZone.GetExitPosition() == Vector2.zero)
         {
             if( p == null  )
             {

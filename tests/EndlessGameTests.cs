@@ -21,6 +21,29 @@ public class EndlessGameTests
     }
 
     [Fact]
+    public void ABotAsksForAPathAgainAfterOneFails()
+    {
+        Play.Boot();
+        SceneBuilder.Wait(1f);
+        Player bot = ZoneManager.instance.Players.First(p => p != null && p.IsIA);
+        IA ia = bot.GetComponent<IA>();
+        Pathfinding.GridGraph grid = AstarPath.active.data.gridGraph;
+        int width = grid.width, depth = grid.depth;
+
+        grid.SetDimensions(0, 0, grid.nodeSize);
+        AstarPath.active.Scan();
+        ia.ChooseDestinations();
+        SceneBuilder.Wait(SceneBuilder.FrameSeconds);
+        grid.SetDimensions(width, depth, grid.nodeSize);
+        AstarPath.active.Scan();
+        SceneBuilder.Wait(2 * SceneBuilder.FrameSeconds);
+
+        // The first point of a new path is where the bot asked for it, a frame ago.
+        Assert.True(Vector2.Distance(ia.GetCurrentDestination(), bot.transform.position) < 2f, ia.GetCurrentDestination() + " for a bot at " + bot.transform.position);
+        Play.NoErrors();
+    }
+
+    [Fact]
     public void ClaimRaisesShareAndScore()
     {
         Play.Boot(bots: false);

@@ -61,7 +61,16 @@ public class FeatureTests
         Play.Steer(dir.x, dir.y, 2.6f);
         Play.Steer(side.x, side.y, 1.5f);
         Play.Steer(-dir.x, -dir.y, 2.6f);
-        Play.Steer(-side.x, -side.y, 0.8f);
+        // A replacement bot spawns in the frames that close the claim, before it has a zone.
+        SceneBuilder.Stick(-side.x, -side.y);
+        float left = 0.8f, share = human.ZonePercent;
+        for (; left > 0f && human.ZonePercent == share; left -= SceneBuilder.FrameSeconds)
+        {
+            if (human.PlayerZone.IsPointInside((Vector2)human.transform.position + human.GetComponent<Rigidbody2D>().velocity.normalized * 0.6f))
+                GameManager.instance.NbPlayers = ZoneManager.instance.GetNbPlayers() + 2;
+            SceneBuilder.Wait(SceneBuilder.FrameSeconds);
+        }
+        SceneBuilder.Wait(left);
 
         Assert.True(bot != null, "the rival outside the captured outline lives");
         Assert.True(human.ZonePercent > 2f);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -82,18 +83,22 @@ public class SkinsCoinsAchievementsTests
     }
 
     [Fact]
-    public void TheDailyCheckCountsADayOnlyAfter24Hours()
+    public void TheDailyCheckCountsConsecutiveDays()
     {
         Play.Boot("FeatureSkin", bots: false);
         Assert.Equal(0, AchievementManager.instance.GetData(AchievementKeys.ConsecutiveDays));
 
-        PlayerPrefs.SetString(PassiveDailyCheck.PLAYER_PREFS_LAST_CONNECTION, DateTime.UtcNow.AddHours(-25).ToString());
+        // The last check was yesterday, less than 24 hours ago.
+        PlayerPrefs.SetString(PassiveDailyCheck.PLAYER_PREFS_LAST_CONNECTION, DateTime.UtcNow.Date.AddSeconds(-1).ToString(CultureInfo.InvariantCulture));
         SceneBuilder.Pause();
         SceneBuilder.Resume();
         Assert.Equal(1, AchievementManager.instance.GetData(AchievementKeys.ConsecutiveDays));
 
-        PlayerPrefs.SetString(PassiveDailyCheck.PLAYER_PREFS_LAST_CONNECTION, DateTime.UtcNow.AddHours(-23).ToString());
         SceneBuilder.Resume();
         Assert.Equal(1, AchievementManager.instance.GetData(AchievementKeys.ConsecutiveDays));
+
+        PlayerPrefs.SetString(PassiveDailyCheck.PLAYER_PREFS_LAST_CONNECTION, DateTime.UtcNow.AddDays(-3).ToString(CultureInfo.InvariantCulture));
+        SceneBuilder.Resume();
+        Assert.Equal(0, AchievementManager.instance.GetData(AchievementKeys.ConsecutiveDays));
     }
 }
