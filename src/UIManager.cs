@@ -65,14 +65,6 @@ public class UIManager : MonoBehaviour
 
     public void ShowGame()
     {
-        // The last game's end zone goes with its screen, as Player.Respawn drops it when a game goes on.
-        if (references.EndZone)
-        {
-            Destroy(references.EndZone.GetComponent<MeshFilter>().mesh);
-            Destroy(references.EndZone.GetComponent<EndGameZone>().ShadowMesh.GetComponent<MeshRenderer>().material);
-            Destroy(references.EndZone.GetComponent<MeshRenderer>().material);
-            Destroy(references.EndZone);
-        }
         references.SettingsBar.HideSettings();
         ShowOnly(references.Game);
         references.VictoryFX.SetActive(false);
