@@ -26,7 +26,7 @@ public class MapXpc : Achievement
     {
         int val = GetCurrentState();
         int objectif = GetObjective()*100;
-        return (float)val / (float)objectif;
+        return (float)val / objectif;
     }
 
     public override void OnValidation()

@@ -27,7 +27,7 @@ public class PacificMapXpc : Achievement
         int val = GetCurrentState();
         // An objective of 30 is compared as 3000 stored units.
         int objectif = GetObjective() * 100;
-        return (float)val / (float)objectif;
+        return (float)val / objectif;
     }
 
     public override void OnValidation()

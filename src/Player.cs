@@ -183,7 +183,7 @@ public class Player: MonoBehaviour {
 		_baseRotationSpeed = GameManager.instance.PlayerRotationSpeed;
 		_baseRotationSpeedIA = GameManager.instance.IARotationSpeed;
 
-		_playerNameObject = Instantiate(PlayerNameObject) as GameObject;
+		_playerNameObject = Instantiate(PlayerNameObject);
 		_playerNameObject.GetComponent<FollowTarget>().references.target = transform;
 		_playerNameObject.GetComponent<TextMeshPro>().text = PlayerName;
 		_playerNameOrigOffset = _playerNameObject.GetComponent<FollowTarget>().references.offset;
@@ -257,7 +257,7 @@ public class Player: MonoBehaviour {
 		Crown.GetComponent<FollowTarget>().references.offset = new Vector3(0f, 0f, -(1 + InventoryManager.instance.GetSkin(SkinId).crownOffset));
 
 		if(GameManager.instance.EnableLevelZone) {
-			_currentProgressCanvas = Instantiate(ProgressCanvasPrefab) as ProgressCanvas;
+			_currentProgressCanvas = Instantiate(ProgressCanvasPrefab);
 			_currentProgressCanvas.GetComponent<FollowTarget>().references.target = transform;
 
 			_currentProgressCanvas.SetLevelBarColor(_zone.ShadowColor);
@@ -823,7 +823,7 @@ public class Player: MonoBehaviour {
     private void ClearTrails() {
 
 		foreach(Vector2 v in _trailCollider.points) {
-			Bounds bounds = new Bounds((Vector3)v, new Vector3(0.5f, 0.5f, 0.5f));
+			Bounds bounds = new Bounds(v, new Vector3(0.5f, 0.5f, 0.5f));
 			GameManager.instance.AddAstarRecalculation(bounds);
 		}
 
@@ -1286,9 +1286,9 @@ public class Player: MonoBehaviour {
 		newZone.AddComponent<MeshFilter>();
 		newZone.AddComponent<MeshRenderer>();
 
-		Mesh mesh = Instantiate(_zone.GetComponent<MeshFilter>().mesh) as Mesh;
+		Mesh mesh = Instantiate(_zone.GetComponent<MeshFilter>().mesh);
 		newZone.GetComponent<MeshFilter>().mesh = mesh;
-		newZone.GetComponent<MeshRenderer>().material = Instantiate(_zone.GetComponent<MeshRenderer>().material) as Material;
+		newZone.GetComponent<MeshRenderer>().material = Instantiate(_zone.GetComponent<MeshRenderer>().material);
 
 		//ZONE SHADOW
 		GameObject newZone2 = new GameObject();
@@ -1298,7 +1298,7 @@ public class Player: MonoBehaviour {
 		// The copy and its shadow share one mesh instance.
 		newZone2.GetComponent<MeshFilter>().mesh = mesh;
 
-		Material mat = Instantiate(_zone.ShadowMesh.GetComponent<MeshRenderer>().material) as Material;
+		Material mat = Instantiate(_zone.ShadowMesh.GetComponent<MeshRenderer>().material);
 		newZone2.GetComponent<MeshRenderer>().material = mat;
 
 		newZone2.transform.SetParent(newZone.transform);

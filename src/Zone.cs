@@ -267,7 +267,7 @@ public class Zone : MonoBehaviour
 		}
 		// This is a plain vertex average, not the area centroid, so dense stretches of outline
 		// pull it toward them.
-		center = sum/(float) _meshVertices.Length;
+		center = sum/_meshVertices.Length;
 
 		_mesh.mesh.RecalculateBounds();
 		ShadowMesh.mesh.RecalculateBounds();
