@@ -14,7 +14,6 @@ public abstract class AbstractFeature: MonoBehaviour
     public void ApplyTesting()
     {
 		bool isFeatureValidatedGlobal = false;
-        bool isFeatureValidatedLocal = false;
 
         string cohortName = DalmevanSauce.GetPlayerCohort();
         // Applies only when the player's cohort name matches ABGroup exactly.

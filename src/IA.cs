@@ -183,7 +183,6 @@ public class IA : MonoBehaviour
     public void ChooseDestinations()
     {
         _waypoints.Clear();
-        List<Vector2> zonePoints = _zone.GetPoints();
 
         Vector2 zDest = ChooseRandomZoneDest();
         Vector2 worldDest1 = ChooseRandomZoneDest();

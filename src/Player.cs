@@ -244,7 +244,7 @@ public class Player: MonoBehaviour {
 			obj.layer = 9;
 		}
 
-		TrailCollider tc = obj.AddComponent<TrailCollider>();
+		obj.AddComponent<TrailCollider>();
 
 		obj.name = "TrailCollider_" + OwnerID;
 
@@ -802,7 +802,6 @@ public class Player: MonoBehaviour {
 		for(int i = 0; i < zoneList.Count; i++) {
             if(zoneList[i] != null && !zoneList[i].IsDestroyed) {
                 zoneList[i].CutZone(_zone, _cuttingPoints);
-				Player player = ZoneManager.instance.GetPlayerByID(zoneList[i].OwnerID);
 			}
 		}
 

@@ -261,9 +261,7 @@ public class Zone : MonoBehaviour
 		Vector2 sum = Vector2.zero;
 		foreach (var item in _meshVertices)
 		{
-			Vector2 tmp = (Vector2)item;
-
-			sum += tmp;
+			sum += (Vector2)item;
 		}
 		// This is a plain vertex average, not the area centroid, so dense stretches of outline
 		// pull it toward them.
@@ -353,7 +351,6 @@ public class Zone : MonoBehaviour
             returnValue = 1;
 
             if (points2DShort.Count <= 0) return 1;
-            zonePoints = new List<Vector2>();
             zonePoints = points2DShort;
 			_meshVertices = vertices;
 			_meshTriangulator.TriangulateWithJob(vertices2DShort);
@@ -362,7 +359,6 @@ public class Zone : MonoBehaviour
         {
             returnValue = 2;
             if (points2DShort.Count <= 0) return 2;
-            zonePoints = new List<Vector2>();
 			zonePoints =  points2DLong;
 
 			_meshTriangulator.TriangulateWithJob(vertices2DLong);
