@@ -185,7 +185,7 @@ public class IA : MonoBehaviour
         _waypoints.Clear();
 
         Vector2 zDest = ChooseRandomZoneDest();
-        Vector2 worldDest1 = ChooseRandomZoneDest();
+        Vector2 zDest2 = ChooseRandomZoneDest();
 
 
         Vector2 wDest1 = ChooseRandomWorldDest(zDest, 0, 0);
@@ -194,7 +194,7 @@ public class IA : MonoBehaviour
         _waypoints.Add(zDest);
         _waypoints.Add(wDest1);
         _waypoints.Add(wDest2);
-        _waypoints.Add(worldDest1);
+        _waypoints.Add(zDest2);
 
         _waypointsPath.Clear();
     }

@@ -69,9 +69,9 @@ public class Zone : MonoBehaviour
 		 {
 			 _zone2DCollider = gameObject.AddComponent<PolygonCollider2D>();
 			 _zone2DCollider.isTrigger = true;
-			 Rigidbody2D zone2De = gameObject.AddComponent<Rigidbody2D>();
-			 zone2De.isKinematic = true;
-			 zone2De.gravityScale = 0;
+			 Rigidbody2D zone2DBody = gameObject.AddComponent<Rigidbody2D>();
+			 zone2DBody.isKinematic = true;
+			 zone2DBody.gravityScale = 0;
 		 }
 	
 		Renderer[] renderers = GetComponents<Renderer>();
