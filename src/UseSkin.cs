@@ -6,8 +6,6 @@ using UnityEngine;
 /// </summary>
 public class UseSkin : MonoBehaviour
 {
-    public const string DEFAULT_SKIN = "CUBE";
-
     public void Apply()
     {
         Player player = GetComponent<Player>();
@@ -25,7 +23,7 @@ public class UseSkin : MonoBehaviour
                     found = true;
 
             if (!found)
-                id = DEFAULT_SKIN;
+                id = ZoneManager.DEFAULT_SKIN;
 
             for (int i = 0; i < models.childCount; i++)
             {
