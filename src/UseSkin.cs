@@ -9,31 +9,14 @@ public class UseSkin : MonoBehaviour
     public void Apply()
     {
         Player player = GetComponent<Player>();
-        if (player == null)
-            return;
 
-        if (player.Skin != null)
+        Transform models = player.Skin.transform;
+        for (int i = 0; i < models.childCount; i++)
         {
-            Transform models = player.Skin.transform;
-            string id = player.SkinId;
-            bool found = false;
-
-            for (int i = 0; i < models.childCount; i++)
-                if (models.GetChild(i).name == id)
-                    found = true;
-
-            if (!found)
-                id = ZoneManager.DEFAULT_SKIN;
-
-            for (int i = 0; i < models.childCount; i++)
-            {
-                GameObject model = models.GetChild(i).gameObject;
-                model.SetActive(model.name == id);
-            }
+            GameObject model = models.GetChild(i).gameObject;
+            model.SetActive(model.name == player.SkinId);
         }
 
-        Zone zone = player.Zone != null ? player.Zone.GetComponent<Zone>() : null;
-        if (zone != null)
-            player.SetColor(zone.Color);
+        player.SetColor(player.Zone.GetComponent<Zone>().Color);
     }
 }

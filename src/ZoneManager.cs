@@ -21,7 +21,6 @@ public class ZoneManager : MonoBehaviour
     public List<string> BotNames = new List<string>();
 
     public const string HUMAN_NAME = "You";
-    public const string DEFAULT_SKIN = "CUBE";
 
     /// <summary>
     /// The registered players, the dead human waiting for a revive included.
@@ -43,21 +42,18 @@ public class ZoneManager : MonoBehaviour
 
         int id = isIA ? GetFreeBotID() : 1;
 
-        Vector2 spawn = Playground.Instance != null ? Playground.Instance.GetAvailablePosition() : Vector2.zero;
+        Vector2 spawn = Playground.Instance.GetAvailablePosition();
         zone.Offset = spawn;
         player.transform.position = new Vector3(spawn.x, spawn.y, 0f);
 
         int colorIndex = ChooseColorIndex();
-        if (colorIndex >= 0)
-        {
-            zone.IndexColor = colorIndex;
-            zone.Color = Colors[colorIndex];
-            if (colorIndex < ShadowColors.Count) zone.ShadowColor = ShadowColors[colorIndex];
-            if (colorIndex < ScoreColors.Count) zone.ScoreColor = ScoreColors[colorIndex];
-        }
+        zone.IndexColor = colorIndex;
+        zone.Color = Colors[colorIndex];
+        zone.ShadowColor = ShadowColors[colorIndex];
+        zone.ScoreColor = ScoreColors[colorIndex];
 
         player.PlayerName = isIA ? ChooseBotName() : HUMAN_NAME;
-        player.SkinId = isIA ? ChooseBotSkin() : GetSelectedSkin();
+        player.SkinId = isIA ? ChooseBotSkin() : InventoryManager.instance.SelectedSkin;
         player.IsIA = isIA;
         player.OwnerID = id;
         player.Zone = zone.GetComponent<MeshFilter>();
@@ -86,13 +82,10 @@ public class ZoneManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A random palette index, one no living player uses when there is one; -1 with no palette.
+    /// A random palette index, one no living player uses when there is one.
     /// </summary>
     private int ChooseColorIndex()
     {
-        if (Colors == null || Colors.Count == 0)
-            return -1;
-
         List<int> free = new List<int>();
         for (int i = 0; i < Colors.Count; i++)
             free.Add(i);
@@ -114,9 +107,6 @@ public class ZoneManager : MonoBehaviour
     /// </summary>
     private string ChooseBotName()
     {
-        if (BotNames == null || BotNames.Count == 0)
-            return "Bot";
-
         List<string> free = new List<string>(BotNames);
         foreach (Player p in Players)
             if (p != null) free.Remove(p.PlayerName);
@@ -127,18 +117,8 @@ public class ZoneManager : MonoBehaviour
 
     private string ChooseBotSkin()
     {
-        InventoryManager inventory = InventoryManager.instance;
-        if (inventory == null || inventory.Skins == null || inventory.Skins.Count == 0)
-            return DEFAULT_SKIN;
-        return inventory.Skins[Random.Range(0, inventory.Skins.Count)].id;
-    }
-
-    private string GetSelectedSkin()
-    {
-        InventoryManager inventory = InventoryManager.instance;
-        if (inventory == null || string.IsNullOrEmpty(inventory.SelectedSkin))
-            return DEFAULT_SKIN;
-        return inventory.SelectedSkin;
+        List<SkinData> skins = InventoryManager.instance.Skins;
+        return skins[Random.Range(0, skins.Count)].id;
     }
 
     /// <summary>
