@@ -1125,13 +1125,8 @@ public class Player: MonoBehaviour {
 		_killed = false;
 
 		//End game zone
-		GameObject endZone = UIManager.Instance.references.EndZone;
-		if(endZone) {
-			// Its mesh and material instances go with it, as CopyZone frees an old end zone.
-			Destroy(endZone.GetComponent<MeshFilter>().mesh);
-			Destroy(endZone.GetComponent<EndGameZone>().ShadowMesh.GetComponent<MeshRenderer>().material);
-			Destroy(endZone.GetComponent<MeshRenderer>().material);
-			Destroy(endZone);
+		if(UIManager.Instance.references.EndZone) {
+			DestroyEndZone(UIManager.Instance.references.EndZone);
 		}
 
         List<Vector2> zonePoints = _zone.GetPoints();
@@ -1313,19 +1308,25 @@ public class Player: MonoBehaviour {
 		GameObject oldZone = UIManager.Instance.references.EndZone;
 		UIManager.Instance.references.EndZone = newZone;
 
-		// The previous end zone's mesh and material instances are destroyed explicitly, since
-		// destroying the GameObject alone does not free them.
 		if(oldZone != null) {
-			Destroy(oldZone.GetComponent<MeshFilter>().mesh);
-			Destroy(oldZone.GetComponent<EndGameZone>().ShadowMesh.mesh);
-			Destroy(oldZone.GetComponent<EndGameZone>().ShadowMesh.GetComponent<MeshRenderer>().material);
-			Destroy(oldZone.GetComponent<MeshRenderer>().material);
-			Destroy(oldZone);
+			DestroyEndZone(oldZone);
 
 			Resources.UnloadUnusedAssets();
 		}
 
 		UIManager.Instance.SetEndZone();
+	}
+
+	/// <summary>
+	/// An end zone's mesh and material instances are destroyed explicitly, since destroying the
+	/// GameObject alone does not free them.
+	/// </summary>
+	private void DestroyEndZone(GameObject endZone) {
+		Destroy(endZone.GetComponent<MeshFilter>().mesh);
+		Destroy(endZone.GetComponent<EndGameZone>().ShadowMesh.mesh);
+		Destroy(endZone.GetComponent<EndGameZone>().ShadowMesh.GetComponent<MeshRenderer>().material);
+		Destroy(endZone.GetComponent<MeshRenderer>().material);
+		Destroy(endZone);
 	}
 
 	private int _expToGrow = 100;
